@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Holds no fields or logic.
+/// </summary>
+[Serializable]
+public class PowerCube : MonoBehaviour
+{
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no fields or logic.
+/// </summary>
+public class SphereHelix : MonoBehaviour {
+
+}

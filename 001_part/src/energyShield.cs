@@ -1,0 +1,10 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Holds no fields or logic.
+/// </summary>
+[Serializable]
+public class energyShield : MonoBehaviour
+{
+}
