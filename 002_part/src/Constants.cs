@@ -67,7 +67,7 @@ public class Constants : MonoBehaviour {
 
 	//Temp. Values
 	public enum TITLE_TRANSITION {
-		SPLASH,
+		DEFAULT,
 		TITLE,
 		STAGE_SELECT,
 		CREDITS
@@ -76,5 +76,5 @@ public class Constants : MonoBehaviour {
     /// This is static, so it survives scene loads. The game sets it just before loading the title
     /// scene, so that scene knows whether to open on the title or on stage select.
     /// </summary>
-    public static TITLE_TRANSITION titleTransition = TITLE_TRANSITION.SPLASH;
+    public static TITLE_TRANSITION titleTransition = TITLE_TRANSITION.DEFAULT;
 }

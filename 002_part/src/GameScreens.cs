@@ -99,7 +99,7 @@ public class GameScreens : MonoBehaviour
     public void ShowTapSpot()
     {
         // The tap marker shows only during play while unpaused; hiding has no such check.
-        if (GameStage.instance.gamePaused || MainGame.instance.gameState != MainGame.GAME_STATES.PLAYING)
+        if (GameStage.instance.gamePaused || MainGame.instance.gameState != MainGame.GAME_STATE.PLAYING)
             return;
 
         screenGameFX.ShowTapSpot();

@@ -324,6 +324,7 @@ public class MainTitle : MonoBehaviour
 
 	public void SelectCredits()
 	{
+		CamMove(MainTitle.CAM_CREDITS);
 		screenCredits.Show();
 		
 		UnityEngine.Analytics.Analytics.CustomEvent( "screenLevelCredits" );

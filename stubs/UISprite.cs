@@ -1,0 +1,20 @@
+// Stand-in for NGUI's UISprite: the colour and right anchor the game's scripts use, not the library.
+using UnityEngine;
+
+public class UISprite : MonoBehaviour
+{
+    public class AnchorPoint
+    {
+        public int absolute;
+    }
+
+    public Color color = Color.white;
+
+    private AnchorPoint right = new AnchorPoint();
+
+    public AnchorPoint rightAnchor
+    {
+        get { if (right == null) right = new AnchorPoint(); return right; }
+        set { right = value; }
+    }
+}
