@@ -46,7 +46,7 @@ public class iTween : MonoBehaviour
     {
         if (path == null || path.Length < 2) return;
         Vector3[] pts = Pad(path);
-        int steps = path.Length * 4;
+        int steps = (path.Length - 1) * 4;
         Gizmos.color = color;
         Vector3 prev = Interp(pts, 0f);
         for (int i = 1; i <= steps; i++)
