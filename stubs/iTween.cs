@@ -7,13 +7,7 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-    public enum EaseType
-    {
-        linear,
-        easeInQuad, easeOutQuad, easeInOutQuad,
-        easeInCubic, easeOutCubic, easeInOutCubic,
-        easeInSine, easeOutSine, easeInOutSine
-    }
+    public enum EaseType { linear, easeOutQuad, easeInOutQuad }
 
     private enum Kind { Value, Move, Rotate, Scale }
 
@@ -69,7 +63,7 @@ public class iTween : MonoBehaviour
 
     private static Vector3 Mirror(Vector3 end, Vector3 neighbour)
     {
-        return new Vector3(2f * end.x - neighbour.x, 2f * end.y - neighbour.y, 2f * end.z - neighbour.z);
+        return end * 2f - neighbour;
     }
 
     private static Vector3 Interp(Vector3[] pts, float t)
@@ -109,10 +103,7 @@ public class iTween : MonoBehaviour
         iTween t = Create(target, Kind.Move, h);
         if (t == null) return;
         t.fromVector = target.transform.position;
-        object p = h["position"];
-        if (p is Transform) t.toVector = ((Transform)p).position;
-        else if (p is Vector3) t.toVector = (Vector3)p;
-        else t.toVector = t.fromVector;
+        t.toVector = VectorOf(h["position"], x => x.position, t.fromVector);
     }
 
     public static void RotateTo(GameObject target, Hashtable args)
@@ -122,14 +113,12 @@ public class iTween : MonoBehaviour
         if (t == null) return;
         t.fromVector = target.transform.eulerAngles;
         object r = h["rotation"];
+        t.toVector = VectorOf(r, x => x.eulerAngles, t.fromVector);
         if (r is Transform)
         {
-            t.toVector = ((Transform)r).eulerAngles;
             t.endRotation = ((Transform)r).rotation;
             t.useEndRotation = true;
         }
-        else if (r is Vector3) t.toVector = (Vector3)r;
-        else t.toVector = t.fromVector;
         // Turn each axis the short way round.
         t.toVector = new Vector3(t.fromVector.x + Turn(t.fromVector.x, t.toVector.x),
             t.fromVector.y + Turn(t.fromVector.y, t.toVector.y),
@@ -142,10 +131,13 @@ public class iTween : MonoBehaviour
         iTween t = Create(target, Kind.Scale, h);
         if (t == null) return;
         t.fromVector = target.transform.localScale;
-        object s = h["scale"];
-        if (s is Transform) t.toVector = ((Transform)s).localScale;
-        else if (s is Vector3) t.toVector = (Vector3)s;
-        else t.toVector = t.fromVector;
+        t.toVector = VectorOf(h["scale"], x => x.localScale, t.fromVector);
+    }
+
+    private static Vector3 VectorOf(object value, Func<Transform, Vector3> read, Vector3 otherwise)
+    {
+        if (value is Transform) return read((Transform)value);
+        return value is Vector3 ? (Vector3)value : otherwise;
     }
 
     public static void StopByName(string name)
@@ -180,9 +172,7 @@ public class iTween : MonoBehaviour
         t.tweenName = h["name"] as string;
         t.time = h["time"] != null ? Convert.ToSingle(h["time"]) : 1f;
         t.ease = EaseType.linear;
-        object e = h["easetype"];
-        if (e is EaseType) t.ease = (EaseType)e;
-        else if (e is string) t.ease = (EaseType)Enum.Parse(typeof(EaseType), (string)e, true);
+        if (h["easetype"] is EaseType) t.ease = (EaseType)h["easetype"];
         t.onComplete = h["oncomplete"] as string;
         t.onCompleteTarget = h["oncompletetarget"] as GameObject;
         if (t.onCompleteTarget == null) t.onCompleteTarget = target;
@@ -239,24 +229,15 @@ public class iTween : MonoBehaviour
 
     private Vector3 Mix(float e)
     {
-        return new Vector3(fromVector.x + (toVector.x - fromVector.x) * e,
-            fromVector.y + (toVector.y - fromVector.y) * e,
-            fromVector.z + (toVector.z - fromVector.z) * e);
+        return Vector3.LerpUnclamped(fromVector, toVector, e);
     }
 
     private static float Ease(EaseType type, float t)
     {
         switch (type)
         {
-            case EaseType.easeInQuad: return t * t;
             case EaseType.easeOutQuad: return t * (2f - t);
             case EaseType.easeInOutQuad: return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
-            case EaseType.easeInCubic: return t * t * t;
-            case EaseType.easeOutCubic: { float u = 1f - t; return 1f - u * u * u; }
-            case EaseType.easeInOutCubic: { if (t < 0.5f) return 4f * t * t * t; float u = 1f - t; return 1f - 4f * u * u * u; }
-            case EaseType.easeInSine: return 1f - (float)Math.Cos(t * Math.PI / 2);
-            case EaseType.easeOutSine: return (float)Math.Sin(t * Math.PI / 2);
-            case EaseType.easeInOutSine: return 0.5f * (1f - (float)Math.Cos(t * Math.PI));
             default: return t;
         }
     }

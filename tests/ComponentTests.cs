@@ -246,7 +246,7 @@ public class ComponentTests : GameTest
         LookAtCamera sign = Place<LookAtCamera>("Sign");
         Engine.Frame(1 / 60f);
         AssertNear(Vector3.right, sign.transform.forward);
-        AssertNear(Vector3.down, sign.transform.up);
+        AssertNear(-Vector3.up, sign.transform.up);
     }
 
     [Fact]
@@ -294,8 +294,8 @@ public class ComponentTests : GameTest
     {
         GameControl control = Place<GameControl>("Control");
         Camera cam = Place<Camera>("Camera");
-        control.touchInfo.Press(new Vector3(100, 100), cam, false);
-        control.touchInfo.Press(new Vector3(100, 150), cam, false);
+        control.touchInfo.Press(new Vector3(100, 100, 0), cam, false);
+        control.touchInfo.Press(new Vector3(100, 150, 0), cam, false);
         control.ActivatePress();
         Assert.False(control.touchInfo.isPressed());
         Assert.Equal(Vector3.zero, control.touchInfo.GetTapDistance());

@@ -95,7 +95,7 @@ public class TitleTests : GameTest
         Assert.Equal(Constants.SCENE_TITLE, Engine.SceneName);
         Assert.DoesNotContain("selectStage", Output);
 
-        Material icon = Named("LevelButton2").transform.Find("Icon").GetComponent<Renderer>().material;
+        Material icon = Named("LevelButton2").GetComponent<LevelSelectButton>().iconObject.GetComponent<Renderer>().material;
         Run("click ScreenLevelSelect.SelectStage LevelButton2", "wait 0.1");
         Assert.NotEqual(Color.black, icon.GetColor("_ColorAdditive"));
         Assert.Contains("analytics: selectStage {level=2}", Output);

@@ -16,8 +16,6 @@ namespace UnityEngine
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
 
-        public int GetInstanceID() { return id; }
-
         public static bool operator ==(Object a, Object b)
         {
             bool aNull = ReferenceEquals(a, null) || a.destroyed, bNull = ReferenceEquals(b, null) || b.destroyed;
@@ -36,8 +34,6 @@ namespace UnityEngine
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
         public static void Destroy(Object obj) { if (obj) World.destroyQueue.Add(obj); }
-
-        public static void Destroy(Object obj, float delay) { Destroy(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -84,7 +80,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return ownTransform; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return active; } }
 
         public bool activeInHierarchy
@@ -103,8 +98,6 @@ namespace UnityEngine
             active = value;
             if (value) World.WakeIfActive(this);
         }
-
-        public bool CompareTag(string t) { return tag == t; }
 
         void Attach(Component c)
         {
@@ -186,15 +179,12 @@ namespace UnityEngine
         public Component GetComponent(Type type) { return owner.GetComponent(type); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return owner.GetComponentsInChildren(type, includeInactive); }
-        public void SendMessage(string methodName, object value = null) { owner.SendMessage(methodName, value); }
-        public bool CompareTag(string t) { return owner.tag == t; }
     }
 
     public class Behaviour : Component
     {
         bool isEnabled = true;
         public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
-        public bool isActiveAndEnabled { get { return isEnabled && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -203,7 +193,6 @@ namespace UnityEngine
         internal Action update, lateUpdate, onGUI;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return World.StartCoroutine(this, routine); }
-        public void StopAllCoroutines() { World.routines.RemoveAll(r => r.owner == this); }
     }
 
     public class YieldInstruction { }
@@ -283,7 +272,6 @@ namespace UnityEngine
         public Vector3 lossyScale { get { Refresh(); return worldScl; } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
 
         public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
 
@@ -316,13 +304,6 @@ namespace UnityEngine
 
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-
-        public Transform Find(string childName)
-        {
-            foreach (Transform child in children)
-                if (child.name == childName) return child;
-            return null;
-        }
 
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 

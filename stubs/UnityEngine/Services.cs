@@ -102,7 +102,6 @@ namespace UnityEngine
     {
         public static void Log(object message) { World.Log("log: " + message); }
         public static void LogError(object message) { World.Log("error: " + message); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir) { }
     }
