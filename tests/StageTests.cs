@@ -155,6 +155,17 @@ public class StageTests : GameTest
     }
 
     [Fact]
+    public void WithoutAFinishThePathsEndWinsTheRunOnce()
+    {
+        Play(21.5f);
+        UnityEngine.Object.Destroy(Named("Finish"));
+        WaitUntil(75f);
+        Assert.Equal(MainGame.GAME_STATE.GAME_WON, Game.gameState);
+        Assert.True(Screens.screenGameLevelComplete.screenWin.activeSelf);
+        Assert.Single(Output.Split('\n'), line => line.StartsWith("analytics: levelComplete"));
+    }
+
+    [Fact]
     public void LeftAloneTheMisplacedRailsHurtTheRobotUntilTheRunIsLost()
     {
         Play(6.5f);
