@@ -32,9 +32,13 @@ public static class Commands
                 default: Say("unknown command: " + words[0]); break;
             }
         }
-        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
         {
             Say("bad command: " + line);
+        }
+        catch (TargetInvocationException e)
+        {
+            Say("error: " + e.InnerException.GetType().Name + ": " + e.InnerException.Message);
         }
     }
 

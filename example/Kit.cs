@@ -60,7 +60,7 @@ public static class Kit
 
     public static SpriteRenderer SpriteArt(string name, GameObject parent, Color color, bool active = true)
     {
-        SpriteRenderer sprite = (parent ? Make(name, parent, active) : Make(name, null, Vector3.zero, active)).AddComponent<SpriteRenderer>();
+        SpriteRenderer sprite = Make(name, parent ? parent.transform : null, Vector3.zero, active).AddComponent<SpriteRenderer>();
         sprite.color = color;
         return sprite;
     }

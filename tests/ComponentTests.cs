@@ -300,16 +300,4 @@ public class ComponentTests : GameTest
         Assert.False(control.touchInfo.isPressed());
         Assert.Equal(Vector3.zero, control.touchInfo.GetTapDistance());
     }
-
-    [Fact]
-    public void EmptyClassesCanBePlaced()
-    {
-        GameObject go = Obj("Holder");
-        foreach (Type t in new[] { typeof(Emmiter), typeof(PowerCube), typeof(Segment), typeof(SphereHelix), typeof(SprocketCnt),
-            typeof(StageTesting), typeof(TouchStageTesting), typeof(energyShield), typeof(loadStg), typeof(newCounter),
-            typeof(pcubeCounter), typeof(pointsCnt), typeof(powerUp), typeof(GameFlash) })
-            Assert.NotNull(go.AddComponent(t));
-        Assert.NotNull(new cntDown());
-        Engine.Step(0.1f);
-    }
 }

@@ -41,7 +41,7 @@ public class GameStage : MonoBehaviour {
 			GameScreens.instance.ShowTapSpot();
 			GameScreens.instance.SetTapPosition(new Vector3(point.x - Screen.width * 0.5f, point.y - Screen.height * 0.5f, 0f));
 		} else if (touchInfo.isPressed()) {
-			touchInfo.Release();
+			touchInfo.Clear();
 			GameScreens.instance.HideTapSpot();
 		}
 	}

@@ -44,10 +44,6 @@ public class TouchInfo {
 		getAngle2Cached = -tapDistance.x;
 	}
 
-	public void Release() {
-		Clear();
-	}
-
 	public void Clear() {
 		pressed = false;
 		hitObject = null;
