@@ -146,7 +146,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
         public float orthographicSize = 5f;
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
 
@@ -195,7 +194,6 @@ namespace UnityEngine
     {
         public struct Particle
         {
-            public Vector3 position;
             public Color startColor;
         }
 
@@ -311,7 +309,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public float volume = 1f;
         bool muted, paused;
         public bool isPlaying { get; private set; }
 

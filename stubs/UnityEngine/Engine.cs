@@ -222,7 +222,6 @@ namespace UnityEngine
             frameCount++;
             Time.deltaTime = dt;
             Time.time += dt;
-            Input.BeginFrame();
 
             Action[] due = nextFrame.ToArray();
             nextFrame.Clear();

@@ -31,13 +31,9 @@ namespace UnityEngine
         public static bool isPlaying = true;
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position, deltaPosition;
-        public TouchPhase phase;
     }
 
     public static class Input
@@ -52,13 +48,8 @@ namespace UnityEngine
 
         public static Touch GetTouch(int index)
         {
-            bool isNew = index >= lastFrame.Length;
-            Vector2 delta = isNew ? Vector2.zero : touches[index] - lastFrame[index];
-            return new Touch
-            {
-                fingerId = index, position = touches[index], deltaPosition = delta,
-                phase = isNew ? TouchPhase.Began : delta.sqrMagnitude > 0f ? TouchPhase.Moved : TouchPhase.Stationary
-            };
+            Vector2 delta = index >= lastFrame.Length ? Vector2.zero : touches[index] - lastFrame[index];
+            return new Touch { position = touches[index], deltaPosition = delta };
         }
 
         public static bool GetMouseButton(int button) { return button == 0 && touches.Length > 0; }
@@ -78,8 +69,6 @@ namespace UnityEngine
             if (down) keys.Add(name);
             else keys.Remove(name);
         }
-
-        internal static void BeginFrame() { }
 
         internal static void EndFrame()
         {
@@ -120,7 +109,7 @@ namespace UnityEngine
         public static void DrawLine(Vector3 from, Vector3 to) { Write("line " + from + " " + to); }
     }
 
-    public enum EventType { MouseDown, MouseUp, MouseDrag, KeyDown, KeyUp, Repaint, Layout }
+    public enum EventType { MouseDown, MouseUp, MouseDrag, Repaint }
 
     public class Event
     {
@@ -266,10 +255,7 @@ namespace UnityEngine.SceneManagement
 namespace UnityEngine.UI
 {
     /// Only named by a using directive in the scripts.
-    public class Text : MonoBehaviour
-    {
-        public string text;
-    }
+    public class Text : MonoBehaviour { }
 }
 
 namespace UnityEngine.Analytics
