@@ -403,14 +403,16 @@ public class StageTests : GameTest
         Assert.True(Screens.screenGameHud.gameObject.activeSelf);
         Assert.Contains("audio: resume game", Output);
 
-        Play(6.6f);
+        // A retry just after the countdown ended: the robot waits for the new one.
         Run("click ScreenGameHud.SelectPause", "click ScreenGamePause.SelectRetry", "wait 0.1");
         Assert.Equal(0, Game.GetScore());
-        Assert.Equal(0, RobotFloor);
         Assert.True(Screens.screenGameCountdown.countdown3.activeSelf);
         Assert.Contains("analytics: gameRetry", Output);
+        Run("wait 2");
+        Assert.True(Screens.screenGameCountdown.countdown1.activeSelf);
+        Assert.Equal(0, RobotFloor);
 
-        Run("wait 4.1", "click ScreenGameHud.SelectPause", "click ScreenGamePause.SelectMenu", "wait 0.7");
+        Run("wait 2.1", "click ScreenGameHud.SelectPause", "click ScreenGamePause.SelectMenu", "wait 0.7");
         Assert.Equal(Constants.SCENE_TITLE, Engine.SceneName);
         Assert.Equal(Constants.TITLE_TRANSITION.STAGE_SELECT, Constants.titleTransition);
     }

@@ -12,7 +12,7 @@ public class StartCountDown : MonoBehaviour
 
     public IEnumerator RunMe(System.Action _payload, float _count)
     {
-        count = _count;
+        float count = _count;
         runTimer = true;
 
         // A start of 3 ticks 3, 2, 1, 0, -1 one second apart; the payload fires at 0 and the
