@@ -3,7 +3,6 @@ using System.Collections;
 
 public class StartCountDown : MonoBehaviour 
 {
-    float count;
     public GameObject timerObject; // The display representation dumb object for this counter
 
     bool runTimer = false;
