@@ -175,6 +175,15 @@ public class StageTests : GameTest
         WaitUntil(10.9f);
         AssertPower(32);
 
+        // The loss: a wall hit, then half speed (by distance in 0.5 s) until the end screen.
+        Vector3 at = Robot.transform.position;
+        WaitUntil(11.4f);
+        float fullSpeed = Vector3.Distance(at, Robot.transform.position);
+        while (Screens.screenGameHud.gameObject.activeSelf) Engine.Frame(1f / 60f);
+        Assert.True(Robot.animateObject.IsPlaying("WallHit"));
+        at = Robot.transform.position;
+        Run("wait 0.5");
+        Assert.InRange(Vector3.Distance(at, Robot.transform.position), 0.5f * fullSpeed, 0.75f * fullSpeed);
         WaitUntil(14.5f);
         Assert.Equal(MainGame.GAME_STATE.GAME_LOST, Game.gameState);
         Assert.True(GameStage.instance.gamePaused);
@@ -381,6 +390,9 @@ public class StageTests : GameTest
         AssertNear(new Vector3(-240f, 140f, 0f), spot.transform.localPosition);
         Run("release", "wait 0.4");
         Assert.False(spot.activeSelf);
+        // A new press: there on its first frame.
+        Run("touch 900 500", "wait 0.02");
+        AssertNear(new Vector3(260f, 140f, 0f), spot.transform.localPosition);
     }
 
     [Fact]

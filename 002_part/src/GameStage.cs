@@ -38,8 +38,8 @@ public class GameStage : MonoBehaviour {
 			touchInfo.Press(point, MainGame.instance.gameCamera, gamePaused);
 
 			// The tap marker sits in screen space, centred on the screen.
-			GameScreens.instance.ShowTapSpot();
 			GameScreens.instance.SetTapPosition(new Vector3(point.x - Screen.width * 0.5f, point.y - Screen.height * 0.5f, 0f));
+			GameScreens.instance.ShowTapSpot();
 		} else if (touchInfo.isPressed()) {
 			touchInfo.Clear();
 			GameScreens.instance.HideTapSpot();
