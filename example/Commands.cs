@@ -32,7 +32,7 @@ public static class Commands
                 default: Say("unknown command: " + words[0]); break;
             }
         }
-        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException || e is InvalidCastException)
         {
             Say("bad command: " + line);
         }
@@ -114,6 +114,8 @@ public static class Commands
             if (text != null) Say("  text " + go.name + ": " + text.text.Replace("\n", " "));
             SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
             if (sprite != null) Say("  sprite " + go.name + ": " + sprite.color);
+            UISprite ui = go.GetComponent<UISprite>();
+            if (ui != null && ui.enabled) Say("  sprite " + go.name + ": " + ui.color + " at " + go.transform.localPosition);
         }
 
         if (MainGame.instance != null)
@@ -122,6 +124,7 @@ public static class Commands
             Say("score " + game.GetScore() + ", power bar " + GameScreens.instance.screenGameHud.powerbarSprite.rightAnchor.absolute
                 + ", sprockets " + game.GetSprocketsCollected() + "/" + game.GetSprocketsTotal()
                 + ", state " + game.gameState + (GameStage.instance.gamePaused ? ", paused" : ""));
+            if (GameScreens.instance.screenGameLevelComplete.perfectObject.activeInHierarchy) Say("  perfect badge");
             Say("robot " + Position(game.GetRobot().transform));
         }
         foreach (LevelSelectButton button in active.Select(go => go.GetComponent<LevelSelectButton>()).Where(b => b != null))
