@@ -10,11 +10,5 @@ public class UISprite : MonoBehaviour
 
     public Color color = Color.white;
 
-    private AnchorPoint right = new AnchorPoint();
-
-    public AnchorPoint rightAnchor
-    {
-        get { if (right == null) right = new AnchorPoint(); return right; }
-        set { right = value; }
-    }
+    public AnchorPoint rightAnchor { get; } = new AnchorPoint();
 }

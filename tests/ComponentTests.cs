@@ -172,7 +172,7 @@ public class ComponentTests : GameTest
     {
         BridgeTrigger bridge = Place<BridgeTrigger>("Bridge");
         Material material = bridge.gameObject.AddComponent<MeshRenderer>().material;
-        bridge.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+        bridge.gameObject.AddComponent<BoxCollider>();
         bridge.endColor = Color.blue;
         Obj("Crate").AddComponent<BoxCollider>();
         GameObject player = Obj("Tank", new Vector3(10, 0, 0));

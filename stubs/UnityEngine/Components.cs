@@ -9,7 +9,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
         int cachedVersion = -1;
         Transform cachedFor;
         Bounds cached;
@@ -118,7 +117,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material shared, instance;
-        public bool enabled = true;
 
         public Material sharedMaterial { get { return shared; } set { shared = value; instance = null; } }
 

@@ -374,10 +374,10 @@ namespace StandIn
 
         public static void Frame(float deltaTime) { World.Frame(deltaTime); }
 
-        public static void Step(float seconds, int framesPerSecond = 60)
+        public static void Step(float seconds)
         {
-            int frames = Mathf.RoundToInt(seconds * framesPerSecond);
-            for (int i = 0; i < frames; i++) World.Frame(1f / framesPerSecond);
+            int frames = Mathf.RoundToInt(seconds * 60);
+            for (int i = 0; i < frames; i++) World.Frame(1f / 60);
         }
 
         /// The editor's gizmo pass: OnDrawGizmos on every active component, outside play mode.
