@@ -66,7 +66,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-
         public GameObject(string name) : this(name, true) { }
 
         internal GameObject(string name, bool inScene)
