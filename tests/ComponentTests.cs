@@ -116,7 +116,7 @@ public class ComponentTests : GameTest
         Touch();
         Touch(new Vector2(10, 660));
         Touch();
-        Vector3 aim = cam.ScreenToWorldPoint(new Vector3(-100, -100, 5)) - tool.transform.position;
+        Vector3 aim = cam.ScreenToWorldPoint(new Vector3(100, 100, 5)) - tool.transform.position;
         Touch(new Vector2(100, 100), new Vector2(300, 100));
         AssertNear(aim.normalized, tool.transform.forward);
         AssertNear(new Vector3(0, -0.2f, -10), tool.transform.position);
@@ -217,6 +217,7 @@ public class ComponentTests : GameTest
         {
             Engine.Frame(dt);
             Assert.Equal(Mathf.Cos(0.5f + 0.5f * dt) * Mathf.Rad2Deg, ant.transform.localEulerAngles.z, 2);
+            Assert.Equal(60f, ant.transform.localEulerAngles.y, 2);
         }
     }
 

@@ -30,7 +30,7 @@ public class Layout_tool : MonoBehaviour {
 				if(!isRotating)
 					transform.Translate(0,-touch1.deltaPosition.y*upSpeed,0);
 				else
-					transform.LookAt(((Camera)GetComponent(typeof(Camera))).ScreenToWorldPoint(new Vector3(-touch1.position.x,-touch1.position.y,5)));
+					transform.LookAt(((Camera)GetComponent(typeof(Camera))).ScreenToWorldPoint(new Vector3(touch1.position.x,touch1.position.y,5)));
 			}
 		}else{
 			mode="Null";

@@ -39,9 +39,9 @@ public class PickUpItemEffect : MonoBehaviour {
 	// Update is called once per frame
 	public void Update () {
 
-		// Direction flips only after the item leaves the range, so it overshoots by up to one
-		// frame's step.
-		if (this.transform.position.y > MidPoint + top || this.transform.position.y < MidPoint - bottom)
+		// Direction flips only after the item leaves the range while still heading out, so it
+		// overshoots by up to one frame's step and then turns back.
+		if ((this.transform.position.y > MidPoint + top && BobSpeed > 0) || (this.transform.position.y < MidPoint - bottom && BobSpeed < 0))
 			BobSpeed *= -1;
 		
 		this.transform.position = new Vector3(transform.position.x, this.transform.position.y + (BobSpeed * Time.deltaTime), transform.position.z);

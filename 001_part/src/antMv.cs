@@ -15,7 +15,7 @@ public class antMv : MonoBehaviour
 
 		public void Update()
 	{
-		transform.localRotation=Quaternion.EulerAngles(transform.localRotation.x,transform.localRotation.y,Mathf.Cos(sv+(sv*Time.deltaTime)));
+		transform.localRotation=Quaternion.EulerAngles(transform.localEulerAngles.x*Mathf.Deg2Rad,transform.localEulerAngles.y*Mathf.Deg2Rad,Mathf.Cos(sv+(sv*Time.deltaTime)));
 	}
 
 }
