@@ -13,10 +13,10 @@ public class StageTests : GameTest
     static GameScreens Screens { get { return GameScreens.instance; } }
     static int PowerBar { get { return Screens.screenGameHud.powerbarSprite.rightAnchor.absolute; } }
 
-    /// The bar eases to the power by steps of 5 and 2 points, so it rests within one of its target.
+    /// The bar eases to the power by steps of 5 and 2 points and comes to rest on its target.
     static void AssertPower(int power)
     {
-        Assert.InRange(PowerBar, power * 350 / 100 - 1, power * 350 / 100 + 1);
+        Assert.Equal(power * 350 / 100, PowerBar);
     }
     static FloorSegment Floor(int i) { return Named("Floor" + i.ToString("000")).GetComponent<FloorSegment>(); }
 
@@ -166,6 +166,16 @@ public class StageTests : GameTest
     }
 
     [Fact]
+    public void HeldLeftWithTheAdvanceFrozenStopsAtThePathsStart()
+    {
+        Play(4.5f);
+        Robot.Pause(false);
+        Run("key left", "wait 4");
+        Assert.Equal(0, RobotFloor);
+        Assert.Equal(MainGame.GAME_STATE.PLAYING, Game.gameState);
+    }
+
+    [Fact]
     public void LeftAloneTheMisplacedRailsHurtTheRobotUntilTheRunIsLost()
     {
         Play(6.5f);
@@ -224,22 +234,27 @@ public class StageTests : GameTest
     [Fact]
     public void ADeadZoneEndsTheRun()
     {
+        // On a level without sprockets, so that the loss would otherwise count as perfect.
+        Load(Constants.SCENE_LEVEL_01);
+        foreach (GameObject sprocket in Engine.Objects.Where(go => go.GetComponent<Sprocket>()).ToList()) sprocket.SetActive(false);
         Play(3f);
         PlaceAhead(8, "DeadZone", ObstacleType.OBSTACLE_TYPE.NONE);
         WaitUntil(6f);
         Assert.Equal(MainGame.GAME_STATE.GAME_LOST, Game.gameState);
         Assert.True(Screens.screenGameLevelComplete.screenLose.activeSelf);
+        Assert.False(GameProgress.perfectLevel1);
     }
 
     [Theory]
-    [InlineData(StageScene.RaisedRail, "rail20", 0f, -60f)]
-    [InlineData(StageScene.LoweredRail, "rail35", 0f, 60f)]
-    [InlineData(StageScene.SideRail, "rail50", 60f, 0f)]
-    public void AMisplacedRailSwipedTheRightWaySlidesInAndLocks(int floor, string act, float dx, float dy)
+    [InlineData(StageScene.RaisedRail, "rail20", 0f, -60f, true)]
+    [InlineData(StageScene.LoweredRail, "rail35", 0f, 60f, true)]
+    [InlineData(StageScene.SideRail, "rail50", 60f, 0f, false)]
+    public void AMisplacedRailSwipedTheRightWaySlidesInAndLocks(int floor, string act, float dx, float dy, bool colourMesh)
     {
         float at = Acts.First(a => a.what == act).at;
         Play(at - 0.1f, act);
         FloorSegment rail = Floor(floor);
+        if (!colourMesh) rail.colorTargetMesh = null;
         Swipe(rail.name + "Touch", -dx, -dy);
         Assert.NotEqual(Vector3.zero, rail.body.localPosition);
 
@@ -347,6 +362,12 @@ public class StageTests : GameTest
     {
         Play(18.9f);
         TapGate gate = Floor(StageScene.GateFloor).tapGateObject;
+        // A touchable with no parent is no one's tap.
+        Transform view = Camera.main.transform;
+        GameObject loose = Kit.Make("Loose", null, view.position + view.forward * 5f);
+        Kit.Box(loose, Constants.LAYER_TOUCH, "Untagged", Vector3.zero, Vector3.one);
+        Run("touch Loose", "wait 0.05", "release", "wait 0.05");
+        loose.SetActive(false);
         for (int i = 0; i < taps; i++)
         {
             Run("touch TapGateTouch", "wait 0.05", "release", "wait 0.05");

@@ -514,8 +514,10 @@ public class FloorSegment : MonoBehaviour {
 	/// Starts from blue regardless of the current colour, giving a blue to black flash.
 	/// </summary>
 	public void ColorFlash(float _delay = 0f) {
-		Color oldColor = Color.blue;
-		FadeToColor(colorTargetMesh, oldColor, Color.black, 0.3f, _delay);
+		if (colorTargetMesh) {
+			Color oldColor = Color.blue;
+			FadeToColor(colorTargetMesh, oldColor, Color.black, 0.3f, _delay);
+		}
 	}
 
 	void LockFlash() {

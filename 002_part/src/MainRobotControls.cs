@@ -197,10 +197,10 @@ public class MainRobotControls : MonoBehaviour {
 			characterDirection = "reverse";
 		}
 		if (Input.GetKey("left")) {
-			// Moving back past 0 wraps to 1, which the modulo in FindFloorAndRotation treats as 0.
+			// Moving back stops at 0, the start of the path.
 			float _posSub = pathPosition - (Time.deltaTime * currentSpeed);
 			if (_posSub < 0) {
-				pathPosition = 1;
+				pathPosition = 0;
 			} else {
 				pathPosition -= Time.deltaTime * currentSpeed;
 			}
@@ -347,7 +347,7 @@ public class MainRobotControls : MonoBehaviour {
 		if (characterDirection == "forward") {
 			targetPosition = iTween.PointOnPath(controlPath.ToArray(), w + lookAheadAmount);
 		} else {
-			targetPosition = iTween.PointOnPath(controlPath.ToArray(), w - lookAheadAmount);
+			targetPosition = iTween.PointOnPath(controlPath.ToArray(), Mathf.Max(w - lookAheadAmount, 0));
 		}
 
 		// Only the yaw of the look target is kept so the robot stays upright on the slope.

@@ -95,7 +95,7 @@ public class MiniBlade : MonoBehaviour {
 
             if(ht)
             {
-                if (name == ht.parent.name)
+                if (ht.parent && name == ht.parent.name)
                 {
                     tap = true;
                     currentState = BLADE_STATE.DRAG;

@@ -44,8 +44,8 @@ public class ScreenGameHud : MonoBehaviour {
     private void Update() 
     {
         // Eases the bar toward its target by fixed steps per frame, so sweep speed follows the
-        // frame rate. A gap above 10 moves by 5, otherwise by 2: a gap of 30 takes four steps of
-        // 5, then steps of 2.
+        // frame rate. A gap above 10 moves by 5, otherwise by 2 (the last step by what is left): a
+        // gap of 30 takes four steps of 5, then steps of 2.
         if(powerCurrentWidth < powerTargetWidth)
         {
             if(powerTargetWidth - powerCurrentWidth > 10)
@@ -54,7 +54,7 @@ public class ScreenGameHud : MonoBehaviour {
             }
             else
             {
-                powerCurrentWidth += 2;
+                powerCurrentWidth += Mathf.Min(2, powerTargetWidth - powerCurrentWidth);
             }
             powerbarSprite.rightAnchor.absolute = powerCurrentWidth;
         }
@@ -66,7 +66,7 @@ public class ScreenGameHud : MonoBehaviour {
             }
             else
             {
-                powerCurrentWidth -= 2;
+                powerCurrentWidth -= Mathf.Min(2, powerCurrentWidth - powerTargetWidth);
             }
             powerbarSprite.rightAnchor.absolute = powerCurrentWidth;
         }

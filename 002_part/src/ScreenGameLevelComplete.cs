@@ -63,12 +63,13 @@ public class ScreenGameLevelComplete : MonoBehaviour {
 
         sprocketCountTMP.text = sprockets + "/" + sprocketMax;
 
-        // Runs for win and lose alike. A level with zero sprockets counts as perfect, and the
-        // perfect record is saved every time this branch runs.
+        // Runs for win and lose alike. A level with zero sprockets counts as perfect; the perfect
+        // record is saved only for a win.
         if(sprockets >= sprocketMax)
         {
             perfectObject.SetActive(true);
-            GameProgress.SavePerfectScore(MainGame.instance.GetStageNum());
+            if(screenWin.activeSelf)
+                GameProgress.SavePerfectScore(MainGame.instance.GetStageNum());
         }
         else
         {

@@ -21,7 +21,7 @@ public class ScreenGamePause : MonoBehaviour {
         // Runs before UpdateMusicToggle reads SoundController.instance.
         SoundController.GetSoundController();
 
-        SetHighScore(320);
+        SetHighScore(MainGame.instance.GetScore());
 
         UpdateMusicToggle();
     }

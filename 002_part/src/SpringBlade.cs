@@ -47,10 +47,11 @@ public class SpringBlade : MonoBehaviour {
 	void Awake()
     {
 		tweenName = name + "tween";
-        // The blade starts at the top, and targetPosition matches so the first Lerp does not jump.
+        // The blade starts at the top, and targetPosition and adjP match so the first Lerp does not
+        // jump.
         Vector3 pos = new Vector3(blade.localPosition.x, top, blade.localPosition.z);
         blade.localPosition = pos;
-        targetPosition = top;
+        targetPosition = adjP = top;
 	}
 
 
@@ -69,7 +70,7 @@ public class SpringBlade : MonoBehaviour {
 
             if(ht)
             {
-                if (name == ht.parent.name)
+                if (ht.parent && name == ht.parent.name)
                 {
                     tap = true;
 

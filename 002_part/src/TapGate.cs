@@ -129,10 +129,13 @@ public class TapGate : MonoBehaviour {
 			gate3Renderer.material = gate3ShutMaterial;
 
 			frameRenderer.material = frameShutMaterial;
+
+			if(tapOpenFX)
+			{ tapOpenFX.SetActive(false); }
 		}
 		else if (power == 1)
 		{
-			// Level 1 also turns off the open effect left by level 3 after a wrap.
+			// Level 1, like level 0, turns off the open effect that level 3 turns on.
 			gate1Renderer.material = gate1OpenMaterial;
 			gate2Renderer.material = gate2ShutMaterial;
 			gate3Renderer.material = gate3ShutMaterial;
@@ -283,7 +286,7 @@ public class TapGate : MonoBehaviour {
 			if(ht)
 			{
                 // A tap counts when the hit object is a direct child of the gate.
-                if (gameObject == ht.parent.gameObject)
+                if (ht.parent && gameObject == ht.parent.gameObject)
 				{
 					tap = true;
                 }
