@@ -335,7 +335,7 @@ public class MainGame : MonoBehaviour {
 		SoundController.instance.StopMusic();
 
 		// Save Progress
-		if (stageNum <= 9){
+		if (stageNum <= Constants.STAGE_COUNT){
 			GameProgress.SaveGameProgress(stageNum+1);
 		}
 

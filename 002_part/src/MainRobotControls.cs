@@ -83,8 +83,8 @@ public class MainRobotControls : MonoBehaviour {
 	private RaycastHit obstacleHit;
 	private Ray ray;
 	private bool wasHit = false;
-	private int layerMaskRail = 1 << 15;
-	private int layerMaskObstacle = 1 << 16;
+	private int layerMaskRail = 1 << Constants.LAYER_RAIL;
+	private int layerMaskObstacle = 1 << Constants.LAYER_OBSTACLE;
 	private bool triggerRun = false;
 	private float runTriggerWaitTime = 0.5f;
 
@@ -456,18 +456,18 @@ public class MainRobotControls : MonoBehaviour {
 				
 
 				if (type == 0) {
-					MainGame.instance.AddToScore(10);
+					MainGame.instance.AddToScore(Constants.SCORE_RAIL_BASIC);
 				} else if (type == 1 || type == 2 || type == 3) {
-					MainGame.instance.AddToScore(100);
+					MainGame.instance.AddToScore(Constants.SCORE_RAIL_SNAP);
 				} else if (type == 4) {
-					MainGame.instance.AddToScore(350);
+					MainGame.instance.AddToScore(Constants.SCORE_CRATE);
 				} else if (type == 5) {
-					MainGame.instance.AddToScore(500);
+					MainGame.instance.AddToScore(Constants.SCORE_SPRINGBLADE);
 				} else if (type == 6) {
 				} 
 				
 				 else if (type == 7) {
-					MainGame.instance.AddToScore(500);
+					MainGame.instance.AddToScore(Constants.SCORE_TAPGATE);
 				}
 			}
 
@@ -489,7 +489,7 @@ public class MainRobotControls : MonoBehaviour {
 				sprocket.PlayerGet();
 				MainGame.instance.HealPlayer(sprocketHealthAmount);
 				MainGame.instance.CollectSprocket();
-				MainGame.instance.AddToScore(250);
+				MainGame.instance.AddToScore(Constants.SCORE_SPROCKET);
 			}
 		}
 		if (other.transform.tag == "Finish") {
@@ -525,7 +525,7 @@ public class MainRobotControls : MonoBehaviour {
 				sprocket.PlayerGet();
 				MainGame.instance.HealPlayer(sprocketHealthAmount);
 				MainGame.instance.CollectSprocket();
-				MainGame.instance.AddToScore(250);
+				MainGame.instance.AddToScore(Constants.SCORE_SPROCKET);
 			}
 		}
 	}

@@ -106,7 +106,7 @@ public class TapGate : MonoBehaviour {
 		bool flip = false;
 
 		// Power goes 0→1→2→3; a fourth tap wraps it to 0, so over-tapping shuts the gate again.
-		if(power < 3)
+		if(power < powerMax)
 		{
 			power++;
 		}
@@ -179,7 +179,7 @@ public class TapGate : MonoBehaviour {
 	public void CheckGate()
 	{
 		// Only exact power 3 at the moment of checking opens the gate.
-		if(power == 3)
+		if(power == powerMax)
         {
 			OpenGate();
 		}
