@@ -57,7 +57,7 @@ public class MainSplash : MonoBehaviour
 				splashLogo.SetActive(true);
 				FadeIn();
 			}
-			UnityEngine.Analytics.Analytics.CustomEvent( "screenSplash" );
+			UnityEngine.Analytics.Analytics.CustomEvent( Constants.T_SCREEN_SPLASH );
 		}
 		else
 		{

@@ -81,14 +81,14 @@ public class MainTitle : MonoBehaviour
 			CamSetPosition(MainTitle.CAM_STAGE_SELECT);
 			SoundController.instance.PlayMusic( "title" );
 
-			UnityEngine.Analytics.Analytics.CustomEvent( "screenLevelSelect" );
+			UnityEngine.Analytics.Analytics.CustomEvent( Constants.T_SCREEN_LEVELSELECT );
 		}
 		else if( Constants.titleTransition == Constants.TITLE_TRANSITION.CREDITS )
 		{
 			CamSetPosition(MainTitle.CAM_CREDITS);
 			SoundController.instance.PlayMusic( "title" );
 
-			UnityEngine.Analytics.Analytics.CustomEvent( "screenLevelCredits" );
+			UnityEngine.Analytics.Analytics.CustomEvent( Constants.T_SCREEN_CREDITS );
 		}
 
 		// This runs for every transition value, including DEFAULT where the title object may still
@@ -134,7 +134,7 @@ public class MainTitle : MonoBehaviour
 
 		SoundController.instance.PlayMusic( "title" );
 		
-		UnityEngine.Analytics.Analytics.CustomEvent( "screenTitle" );
+		UnityEngine.Analytics.Analytics.CustomEvent( Constants.T_SCREEN_TITLE );
 	}
 
 	public void FadeInInstant()
@@ -319,7 +319,7 @@ public class MainTitle : MonoBehaviour
 		CamMove (MainTitle.CAM_STAGE_SELECT);
 		SoundController.instance.PlaySound("mouseClick", 1.0f, 1);
 
-		UnityEngine.Analytics.Analytics.CustomEvent( "screenLevelSelect" );
+		UnityEngine.Analytics.Analytics.CustomEvent( Constants.T_SCREEN_LEVELSELECT );
 	}
 
 	public void SelectCredits()
@@ -327,7 +327,7 @@ public class MainTitle : MonoBehaviour
 		CamMove(MainTitle.CAM_CREDITS);
 		screenCredits.Show();
 		
-		UnityEngine.Analytics.Analytics.CustomEvent( "screenLevelCredits" );
+		UnityEngine.Analytics.Analytics.CustomEvent( Constants.T_SCREEN_CREDITS );
 	}
 
 	public void SelectStage()

@@ -119,7 +119,7 @@ public class ScreenGamePause : MonoBehaviour {
 
         SoundController.instance.PlaySound("mouseClick",1,1);
 
-        Analytics.CustomEvent("muteToggle");
+        Analytics.CustomEvent(Constants.T_MUTE_TOGGLE);
     }
 
     //========= SelectSFXToggle ===
