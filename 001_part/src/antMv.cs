@@ -10,7 +10,7 @@ public class antMv : MonoBehaviour
 	public void Start()
 	{
 		// Stores a quaternion component, not an angle in degrees.
-		sv = base.transform.localRotation.y;
+		sv = transform.localRotation.y;
 	}
 
 		public void Update()

@@ -60,10 +60,9 @@ public class CamMount : MonoBehaviour
         camTrack.transform.position = iTween.PointOnPath(controlPath.ToArray(), (pathPercent % 1.0f));
 
         // Start countdown to the point of start and pause the game untill you are in position.
-        System.Action payload = Payload;
         // Payload unpauses the game when the countdown reaches zero, so the pause must follow the
         // coroutine start.
-        StartCoroutine(timer.RunMe(payload, startTime));
+        StartCoroutine(timer.RunMe(Payload, startTime));
         MainGame.instance.GetGameStage().PauseGame();
         ready = true;
     }
@@ -122,7 +121,6 @@ public class CamMount : MonoBehaviour
 		// Setting parent keeps the world pose, so the camera stays where the glide ended and then
 		// follows the robot.
 		transform.parent = mountPoint.transform;
-		Vector3 offset = startPosition - transform.position;
 	}
 
     // Level Complete

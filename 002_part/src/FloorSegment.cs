@@ -515,14 +515,13 @@ public class FloorSegment : MonoBehaviour {
 	/// </summary>
 	public void ColorFlash(float _delay = 0f) {
 		if (colorTargetMesh) {
-			Color oldColor = Color.blue;
-			FadeToColor(colorTargetMesh, oldColor, Color.black, 0.3f, _delay);
+			FadeToColor(colorTargetMesh, Color.blue, Color.black, 0.3f, _delay);
 		}
 	}
 
 	void LockFlash() {
 		Object obstacle = Resources.Load("Prefabs/RailLockPrefab");
-		GameObject o = (GameObject)Instantiate(obstacle, transform.position, transform.rotation, transform);
+		Instantiate(obstacle, transform.position, transform.rotation, transform);
 	}
 
 	/// <summary>

@@ -136,8 +136,7 @@ public class MainGame : MonoBehaviour {
 	}
 
 	public MainRobotControls GetRobot(){
-		MainRobotControls robot = gameStage.GetRobot();
-		return robot;
+		return gameStage.GetRobot();
 	}
 
 	public int GetScore(){
@@ -166,7 +165,7 @@ public class MainGame : MonoBehaviour {
 		Dictionary<string, object> data = new Dictionary<string, object>{
 			{"level", "level"+stageNum.ToString() },
 			{"sprocketCount", sprocketCount},
-			{"sprocketPerc", (float)sprocketCount / (float)sprocketTotal},
+			{"sprocketPerc", (float)sprocketCount / sprocketTotal},
 			{"playerLife", playerPower}
 		};
 		Analytics.CustomEvent(Constants.T_GAME_PAUSE, data);
@@ -226,7 +225,7 @@ public class MainGame : MonoBehaviour {
 		Dictionary<string, object> data = new Dictionary<string, object>{
 			{"level", "level"+stageNum.ToString() },
 			{"sprocketCount", sprocketCount},
-			{"sprocketPerc", (float)sprocketCount / (float)sprocketTotal},
+			{"sprocketPerc", (float)sprocketCount / sprocketTotal},
 			{"playerLife", playerPower}
 		};
 		Analytics.CustomEvent(Constants.T_GAME_RETRY, data);
@@ -320,7 +319,7 @@ public class MainGame : MonoBehaviour {
 		Dictionary<string, object> data = new Dictionary<string, object>{
 			{"level", "level"+stageNum.ToString() },
 			{"sprocketCount", sprocketCount},
-			{"sprocketPerc", (float)sprocketCount / (float)sprocketTotal}
+			{"sprocketPerc", (float)sprocketCount / sprocketTotal}
 		};
 		Analytics.CustomEvent(Constants.T_GAME_OVER, data);
 	}
@@ -342,7 +341,7 @@ public class MainGame : MonoBehaviour {
 		Dictionary<string, object> data = new Dictionary<string, object>{
 			{"level", "level"+stageNum.ToString() },
 			{"sprocketCount", sprocketCount},
-			{"sprocketPerc", (float)sprocketCount / (float)sprocketTotal},
+			{"sprocketPerc", (float)sprocketCount / sprocketTotal},
 			{"playerLife", playerPower}
 		};
 		Analytics.CustomEvent(Constants.T_LEVEL_COMPLETE, data);

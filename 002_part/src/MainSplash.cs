@@ -20,7 +20,7 @@ public class MainSplash : MonoBehaviour
 	void Awake()
 	{
 		// check width to adjust background stretching for widescreen devices
-		float screenS = (float)Screen.width / (float)Screen.height;
+		float screenS = (float)Screen.width / Screen.height;
 		// 16:9 aspect ratio; on a 2.0 wide screen the logo's x scale grows by about 0.22.
 		float logoS = 1.7777778f;
 		if( screenS > logoS )

@@ -197,14 +197,11 @@ public class MainTitle : MonoBehaviour
 		Vector3 setPos = Vector3.zero;
 		Vector3 setEul = Vector3.zero;
 
-		Transform target;
-
 		switch(loc)
 		{
 		case MainTitle.CAM_START:
 			setPos = new Vector3(CamTargetStart.transform.position.x, CamTargetStart.transform.position.y, CamTargetStart.transform.position.z);
 			setEul = new Vector3(CamTargetStart.transform.eulerAngles.x, CamTargetStart.transform.eulerAngles.y, CamTargetStart.transform.eulerAngles.z);
-			target = CamTargetStart.transform;
 			doSet = true;
 			break;
 		// An unknown loc falls through to CAM_TITLE, so any loc outside the constants still snaps
@@ -213,19 +210,16 @@ public class MainTitle : MonoBehaviour
 		case MainTitle.CAM_TITLE:
 			setPos = new Vector3(CamTargetTitle.transform.position.x, CamTargetTitle.transform.position.y, CamTargetTitle.transform.position.z);
 			setEul = new Vector3(CamTargetTitle.transform.eulerAngles.x, CamTargetTitle.transform.eulerAngles.y, CamTargetTitle.transform.eulerAngles.z);
-			target = CamTargetTitle.transform;
 			doSet = true;
 			break;
 		case MainTitle.CAM_STAGE_SELECT:
 			setPos = new Vector3(CamTargetStageSelect.transform.position.x, CamTargetStageSelect.transform.position.y, CamTargetStageSelect.transform.position.z);
 			setEul = new Vector3(CamTargetStageSelect.transform.eulerAngles.x, CamTargetStageSelect.transform.eulerAngles.y, CamTargetStageSelect.transform.eulerAngles.z);
-			target = CamTargetStageSelect.transform;
 			doSet = true;
 			break;
 		case MainTitle.CAM_CREDITS:
 			setPos = new Vector3(CamTargetCredits.transform.position.x, CamTargetCredits.transform.position.y, CamTargetCredits.transform.position.z);
 			setEul = new Vector3(CamTargetCredits.transform.eulerAngles.x, CamTargetCredits.transform.eulerAngles.y, CamTargetCredits.transform.eulerAngles.z);
-			target = CamTargetCredits.transform;
 			doSet = true;
 			break;
 		}
@@ -242,9 +236,6 @@ public class MainTitle : MonoBehaviour
 	public void CamMove( int loc, float moveTime = -1f)
 	{
 		bool doMove = false;
-		
-		Vector3 movePos = Vector3.zero;
-		Vector3 moveRot = Vector3.zero;
 
 		// A negative moveTime means the default camMoveTime of 2 seconds.
 		if( moveTime < 0 ) moveTime = camMoveTime;
@@ -257,17 +248,14 @@ public class MainTitle : MonoBehaviour
 		// value that was passed in.
 		default:
 		case MainTitle.CAM_TITLE:
-			movePos = new Vector3(CamTargetTitle.transform.position.x, CamTargetTitle.transform.position.y, CamTargetTitle.transform.position.z);
 			target = CamTargetTitle.transform;
 			doMove = true;
 			break;
 		case MainTitle.CAM_STAGE_SELECT:
-			movePos = new Vector3(CamTargetStageSelect.transform.position.x, CamTargetStageSelect.transform.position.y, CamTargetStageSelect.transform.position.z);
 			target = CamTargetStageSelect.transform;
 			doMove = true;
 			break;
 		case MainTitle.CAM_CREDITS:
-			movePos = new Vector3(CamTargetCredits.transform.position.x, CamTargetCredits.transform.position.y, CamTargetCredits.transform.position.z);
 			target = CamTargetCredits.transform;
 			doMove = true;
 			break;
@@ -302,12 +290,9 @@ public class MainTitle : MonoBehaviour
 
 	private void TitleScreenInteractCheck()
 	{
-		bool mb0 = Input.GetMouseButton(0);
-		int tc  = Input.touchCount;
-
 		// A held mouse button or any touch counts as a tap. It fires on every frame the input is
 		// held while the camera is idle at CAM_TITLE.
-		if( mb0 || tc > 0 )
+		if( Input.GetMouseButton(0) || Input.touchCount > 0 )
 		{
 			SelectTitleStart();
 		}

@@ -94,9 +94,7 @@ public class ScreenGameHud : MonoBehaviour {
     {
         // Maps 0–100 onto 0–350 pixels, truncating: 40 gives 140, 33 gives 115. Values outside
         // 0–100 are not clamped.
-        int newWidth = (int)( powerWidthMax * ((float)power/100));
-
-        powerTargetWidth = newWidth;
+        powerTargetWidth = (int)( powerWidthMax * ((float)power/100));
     }
 
     //========= SetPowerMax ===

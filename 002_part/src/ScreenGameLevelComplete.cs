@@ -23,7 +23,7 @@ public class ScreenGameLevelComplete : MonoBehaviour {
 	{
         // Widens the background on screens wider than 16:9 by the excess aspect: an aspect of 2.0
         // adds about 0.22 to the x scale. Narrower screens keep the authored scale.
-        float windowAspect = (float)Screen.width/(float)Screen.height;
+        float windowAspect = (float)Screen.width/Screen.height;
 
         float scaleWidth = 1.7777778f;
 

@@ -33,8 +33,7 @@ public class ScreenGamePause : MonoBehaviour {
         gameObject.SetActive(true);
 
         // Score, mute icon and level are refreshed on every Show so they match the current game.
-        int score = MainGame.instance.GetScore();
-        SetHighScore(score);
+        SetHighScore(MainGame.instance.GetScore());
 
         UpdateMusicToggle();
 
@@ -113,7 +112,7 @@ public class ScreenGamePause : MonoBehaviour {
     {
         // Sprites are updated after the toggle so they show the new state. The analytics event
         // carries no parameters, so it does not record which way the toggle went.
-        bool muted = SoundController.instance.MuteToggle();
+        SoundController.instance.MuteToggle();
 
         UpdateMusicToggle();
 

@@ -129,7 +129,7 @@ public class Sprocket : MonoBehaviour
         player = GameStage.instance.mainRobotControls.gameObject;
         currentState = SPROCKET_STATES.COLLECTED;
         Object collectPrefab = Resources.Load("Prefabs/SprocketCollectPrefab");
-        GameObject collectObject = (GameObject)Instantiate(collectPrefab, transform.position, Quaternion.identity); //<-- VISUAL ONLY, NO LOGIC!
+        Instantiate(collectPrefab, transform.position, Quaternion.identity); //<-- VISUAL ONLY, NO LOGIC!
 	}
 
     private void FollowPlayer()

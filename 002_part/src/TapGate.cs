@@ -103,8 +103,6 @@ public class TapGate : MonoBehaviour {
 
 	private void Tap()
 	{
-		bool flip = false;
-
 		// Power goes 0→1→2→3; a fourth tap wraps it to 0, so over-tapping shuts the gate again.
 		if(power < powerMax)
 		{
@@ -113,7 +111,6 @@ public class TapGate : MonoBehaviour {
 		else
 		{
 			power = 0;
-			flip = true;
 		}
 
 
