@@ -58,17 +58,17 @@ public class BladeRotation : MonoBehaviour
 		float updateTime = 25f;
 		float boxLerpTime = Time.deltaTime * updateTime;
 		Component[] blades = transform.GetComponentsInChildren(typeof(Renderer));
-		foreach (Renderer ren5 in blades)
+		foreach (Renderer bladeRenderer in blades)
 		{
-			ren5.material.color = Color.red;
+			bladeRenderer.material.color = Color.red;
 		}
 		// Renderers fade one after another, each waiting for an exact match with white before the
 		// next begins.
-		foreach (Renderer ren4 in blades)
+		foreach (Renderer bladeRenderer in blades)
 		{
-			while (ren4.material.color != Color.white)
+			while (bladeRenderer.material.color != Color.white)
 			{
-				ren4.material.color = Color.Lerp(ren4.material.color, Color.white, boxLerpTime);
+				bladeRenderer.material.color = Color.Lerp(bladeRenderer.material.color, Color.white, boxLerpTime);
 				yield return 0;
 			}
 		}

@@ -520,8 +520,8 @@ public class FloorSegment : MonoBehaviour {
 	}
 
 	void LockFlash() {
-		Object obstacle = Resources.Load("Prefabs/RailLockPrefab");
-		Instantiate(obstacle, transform.position, transform.rotation, transform);
+		Object lockPrefab = Resources.Load("Prefabs/RailLockPrefab");
+		Instantiate(lockPrefab, transform.position, transform.rotation, transform);
 	}
 
 	/// <summary>

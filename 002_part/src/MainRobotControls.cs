@@ -125,7 +125,7 @@ public class MainRobotControls : MonoBehaviour {
 		gameDistance = 0;
 		pathPosition = pathPositionDefault;
 
-		List<Vector3> vl = new List<Vector3>(controlPath);
+		List<Vector3> nodes = new List<Vector3>(controlPath);
 
 		float radiusX = 88f;
 		// Angle step is arc length over radius: 6.219 / 88 is about 0.0707 rad per node, negative
@@ -142,9 +142,9 @@ public class MainRobotControls : MonoBehaviour {
 			nextPosition.y = (slope * i) + 3f;
 			nextPosition.z = (radiusX * Mathf.Sin(_angle));
 
-			vl.Add (nextPosition);
+			nodes.Add (nextPosition);
 		}
-		controlPath = new List<Vector3>(vl);
+		controlPath = new List<Vector3>(nodes);
 
 		FindFloorAndRotation();
 		MoveCharacter();

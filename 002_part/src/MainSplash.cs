@@ -20,13 +20,13 @@ public class MainSplash : MonoBehaviour
 	void Awake()
 	{
 		// check width to adjust background stretching for widescreen devices
-		float screenS = (float)Screen.width / Screen.height;
+		float screenAspect = (float)Screen.width / Screen.height;
 		// 16:9 aspect ratio; on a 2.0 wide screen the logo's x scale grows by about 0.22.
-		float logoS = 1.7777778f;
-		if( screenS > logoS )
+		float logoAspect = 1.7777778f;
+		if( screenAspect > logoAspect )
 		{
 			// screen is wider than the background, we want to stretch
-			float adjOffset = screenS - logoS;
+			float adjOffset = screenAspect - logoAspect;
 			
 			// splashLogo is used here before the null check below, so it must be assigned.
 			splashLogo.transform.localScale = splashLogo.transform.localScale + new Vector3(adjOffset,0f,0f);
@@ -92,12 +92,12 @@ public class MainSplash : MonoBehaviour
 	{
 		splashLogoSprite.color = Color.black;
 
-		Hashtable ht = new Hashtable();
-		ht.Add( "from", splashLogoSprite.color );
-		ht.Add ( "to" , new Color(1,1,1,1) );
-		ht.Add ( "time" , fadeTime );
-		ht.Add ( "onupdate" , "OnFadeUpdate" );
-		iTween.ValueTo( gameObject , ht );
+		Hashtable fadeInHash = new Hashtable();
+		fadeInHash.Add( "from", splashLogoSprite.color );
+		fadeInHash.Add ( "to" , new Color(1,1,1,1) );
+		fadeInHash.Add ( "time" , fadeTime );
+		fadeInHash.Add ( "onupdate" , "OnFadeUpdate" );
+		iTween.ValueTo( gameObject , fadeInHash );
 	}
 
 	void FadeOut()

@@ -91,11 +91,11 @@ public class MiniBlade : MonoBehaviour {
         if(stage)
         {
             TouchInfo touchInfo = stage.GetTouchInfo();
-            Transform ht = touchInfo.GetHitObject();
+            Transform hitObject = touchInfo.GetHitObject();
 
-            if(ht)
+            if(hitObject)
             {
-                if (ht.parent && name == ht.parent.name)
+                if (hitObject.parent && name == hitObject.parent.name)
                 {
                     tap = true;
                     currentState = BLADE_STATE.DRAG;

@@ -66,11 +66,11 @@ public class SpringBlade : MonoBehaviour {
 		if(stage)
         {
             TouchInfo touchInfo = stage.GetTouchInfo();
-			Transform ht = touchInfo.GetHitObject();
+			Transform hitObject = touchInfo.GetHitObject();
 
-            if(ht)
+            if(hitObject)
             {
-                if (ht.parent && name == ht.parent.name)
+                if (hitObject.parent && name == hitObject.parent.name)
                 {
                     tap = true;
 

@@ -7,7 +7,7 @@ public class Tap2Destroy : MonoBehaviour
     private Vector3 playerInfo;
     private int points = 200;
     private bool isTapped;
-    private TouchInfo data;
+    private TouchInfo touchInfo;
     private bool isCached = false;
 
     void Start()
@@ -25,12 +25,12 @@ public class Tap2Destroy : MonoBehaviour
             if (gameStage.gamePaused)
                 return;
 
-            data = gameStage.GetTouchInfo();
-            Transform ht = data.GetHitObject();
+            touchInfo = gameStage.GetTouchInfo();
+            Transform hitObject = touchInfo.GetHitObject();
 
-            if (ht)
+            if (hitObject)
             {
-                if (ht == transform)
+                if (hitObject == transform)
                 {
                     DestroyAsset(true);
                 }

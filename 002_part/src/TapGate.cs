@@ -278,12 +278,12 @@ public class TapGate : MonoBehaviour {
 		if(stage)
 		{
 			TouchInfo touchInfo = stage.GetTouchInfo();
-			Transform ht = touchInfo.GetHitObject();
+			Transform hitObject = touchInfo.GetHitObject();
 
-			if(ht)
+			if(hitObject)
 			{
                 // A tap counts when the hit object is a direct child of the gate.
-                if (ht.parent && gameObject == ht.parent.gameObject)
+                if (hitObject.parent && gameObject == hitObject.parent.gameObject)
 				{
 					tap = true;
                 }
